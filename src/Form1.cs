@@ -293,7 +293,14 @@ namespace MACAddy
 
         private void LinkLabel1_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
         {
-            Process.Start("http://welvidex.example");
+            try
+            {
+                Process.Start("http://welvidex.example");
+            }
+            catch (Win32Exception)
+            {
+                Process.Start("xdg-open", "http://welvidex.example");
+            }
         }
 
     }
