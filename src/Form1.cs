@@ -278,11 +278,14 @@ namespace MACAddy
                 var scope = new ManagementScope(("\\\\" + (TextBox1.Text + "\\root\\cimv2")));
                 var selectQuery = ("SELECT * FROM Win32_NetworkAdapterConfiguration WHERE IPEnabled = 1");
                 var obq = new ObjectQuery(selectQuery);
-                var mos = new ManagementObjectSearcher(scope, obq);
-                var moc = mos.Get();
-                foreach (ManagementObject mo in moc)
+                using (var mos = new ManagementObjectSearcher(scope, obq))
+                using (var moc = mos.Get())
                 {
-                    TextBox2.Text = mo["MacAddress"].ToString();
+                    TextBox2.Text = "";
+                    foreach (ManagementObject mo in moc)
+                    {
+                        TextBox2.Text += (TextBox2.Text == "" ? "" : ", ") + mo["MacAddress"].ToString();
+                    }
                 }
             }
             catch (Exception ex)

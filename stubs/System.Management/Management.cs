@@ -58,7 +58,7 @@ namespace System.Management
     {
     }
 
-    public class ManagementObjectCollection
+    public class ManagementObjectCollection : IDisposable
     {
         private readonly List<ManagementBaseObject> _objects;
 
@@ -70,6 +70,11 @@ namespace System.Management
         public ManagementObjectEnumerator GetEnumerator()
         {
             return new ManagementObjectEnumerator(_objects.GetEnumerator());
+        }
+
+        public void Dispose()
+        {
+            _objects.Clear();
         }
 
         public class ManagementObjectEnumerator : IDisposable
@@ -98,7 +103,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : System.ComponentModel.Component
     {
         private readonly ManagementScope _scope;
         private readonly ObjectQuery _query;
