@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Management;
 using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 
 
 namespace MACAddy
@@ -203,7 +202,7 @@ namespace MACAddy
             //
             //TextBox2
             //
-            TextBox2.Font = new Font("Microsoft Sans Serif", 14.0F, FontStyle.Regular, GraphicsUnit.Point, Conversions.ToByte(0));
+            TextBox2.Font = new Font("Microsoft Sans Serif", 14.0F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             TextBox2.Location = new Point(16, 72);
             TextBox2.MaxLength = 100;
             TextBox2.Name = "TextBox2";
@@ -214,7 +213,7 @@ namespace MACAddy
             //
             //Label1
             //
-            Label1.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold, GraphicsUnit.Point, Conversions.ToByte(0));
+            Label1.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
             Label1.Location = new Point(16, 16);
             Label1.Name = "Label1";
             Label1.Size = new Size(160, 23);
@@ -240,7 +239,7 @@ namespace MACAddy
             //
             //Label3
             //
-            Label3.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Italic, GraphicsUnit.Point, Conversions.ToByte(0));
+            Label3.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Italic, GraphicsUnit.Point, ((byte)(0)));
             Label3.ForeColor = Color.Firebrick;
             Label3.Location = new Point(168, 16);
             Label3.Name = "Label3";
