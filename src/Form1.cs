@@ -274,8 +274,8 @@ namespace MACAddy
         {
             try
             {
-                var scope = new ManagementScope(("\\\\" + (TextBox1.Text + "\\root\\cimv2")));
-                var selectQuery = ("SELECT * FROM Win32_NetworkAdapterConfiguration WHERE IPEnabled = 1");
+                var scope = new ManagementScope("\\\\" + TextBox1.Text + "\\root\\cimv2");
+                var selectQuery = "SELECT * FROM Win32_NetworkAdapterConfiguration WHERE IPEnabled = 1";
                 var obq = new ObjectQuery(selectQuery);
                 using (var mos = new ManagementObjectSearcher(scope, obq))
                 using (var moc = mos.Get())
